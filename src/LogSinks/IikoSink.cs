@@ -1,0 +1,45 @@
+using System;
+using Resto.Front.Api;
+using Serilog.Core;
+using Serilog.Events;
+
+namespace Plugin.LogEventSinks
+{
+    /// <inheritdoc />
+    public class IikoSink : ILogEventSink
+    {
+        private readonly IFormatProvider _formatProvider;
+
+        /// <inheritdoc />
+        public IikoSink(IFormatProvider formatProvider)
+        {
+            _formatProvider = formatProvider;
+        }
+
+        /// <inheritdoc />
+        public void Emit(LogEvent logEvent)
+        {
+            var message = logEvent.RenderMessage(_formatProvider);
+
+            if (logEvent.Level == LogEventLevel.Error && logEvent.Exception != null)
+            {
+                PluginContext.Log.Error(message, logEvent.Exception);
+                return;
+            }
+
+            if (logEvent.Level == LogEventLevel.Error)
+            {
+                PluginContext.Log.Error(message);
+                return;
+            }
+
+            if (logEvent.Level == LogEventLevel.Information)
+            {
+                PluginContext.Log.Info(message);
+                return;
+            }
+
+            PluginContext.Log.Warn(message);
+        }
+    }
+}

@@ -1,5 +1,4 @@
 // Replaces the package Serilog.Sinks.Http, which NuGet does not serve here: posts batches of log events as JSON to a URL.
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
